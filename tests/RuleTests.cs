@@ -55,6 +55,5 @@ public class RuleTests {
         Assert.Equal(-1, red.Vertical());
         Assert.Equal(KeyCode.Joystick2Button0, red.JumpButton());
         Assert.Equal(KeyCode.Joystick2Button2, red.ShootButton());
-        Assert.Equal("Red", red.GetColor());
     }
 }

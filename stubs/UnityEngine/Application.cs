@@ -25,7 +25,7 @@ namespace UnityEngine
         internal const BindingFlags Methods = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         internal static List<Routine> routines = new List<Routine>();
         public static bool quit;
-        public static int frameCount;
+        internal static int frameCount;
 
         public static void Quit()
         {

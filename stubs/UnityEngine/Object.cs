@@ -49,6 +49,9 @@ namespace UnityEngine
             return original is GameObject ? (T)(object)copy : (T)(object)copy.components[source.components.IndexOf((Component)(object)original)];
         }
 
+        /// <summary>
+        /// There is no hierarchy: the copy stays where the original stands, under no parent.
+        /// </summary>
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(object)original).gameObject;
@@ -165,7 +168,6 @@ namespace UnityEngine
         {
             Component clone = (Component)MemberwiseClone();
             clone.gameObject = owner;
-            clone.name = owner.name;
             owner.components.Add(clone);
             return clone;
         }
