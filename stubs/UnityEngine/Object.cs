@@ -31,7 +31,7 @@ namespace UnityEngine
         /// </summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject source = original as GameObject ?? ((Component)(object)original).gameObject;
+            GameObject source = Owner(original);
             GameObject copy = new GameObject(source.name) { tag = source.tag, active = source.active };
             copy.components.Clear();
             foreach (Component component in source.components)
@@ -54,7 +54,7 @@ namespace UnityEngine
         /// </summary>
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            GameObject source = original as GameObject ?? ((Component)(object)original).gameObject;
+            GameObject source = Owner(original);
             return Instantiate(original, source.transform.position, source.transform.rotation);
         }
 
@@ -76,7 +76,12 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            (target as GameObject ?? ((Component)target).gameObject).keep = true;
+            Owner(target).keep = true;
+        }
+
+        static GameObject Owner(Object obj)
+        {
+            return obj as GameObject ?? ((Component)obj).gameObject;
         }
 
         internal static void DestroyDoomed()
