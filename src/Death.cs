@@ -88,7 +88,7 @@ public class Death : MonoBehaviour {
             else
             {
                 GetComponent<SpriteRenderer>().enabled = true;
-                yield return new WaitForSeconds(invulnerabilityPeriod / (flashingFrequency / 2));
+                yield return new WaitForSeconds(invulnerabilityPeriod / (flashingFrequency / 2f));
             }
         }
         if (!GetComponent<SpriteRenderer>().enabled) { GetComponent<SpriteRenderer>().enabled = true; }

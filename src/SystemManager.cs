@@ -65,8 +65,10 @@ public class SystemManager : MonoBehaviour {
       GetComponent<AudioSource>().PlayOneShot(fanfare);
     }
 
-    // Runs on every death; if nobody is alive, winner is still null here.
-    winner.GetComponent<AudioBehavior>().playDie();
+    // Runs on every death that leaves someone alive.
+    if(winner != null) {
+      winner.GetComponent<AudioBehavior>().playDie();
+    }
   }
 
   IEnumerator GameEnd(GameObject winner) {

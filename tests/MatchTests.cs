@@ -193,6 +193,19 @@ public class MatchTests {
         Assert.Equal(new[] { "Green Player Won!", "Green\nKills: 3", "Red\nKills: 0" }, texts);
         Assert.Equal(1, Host.Get<AudioSource>("musicManager").volume);
         Assert.Contains("scene level_select_2", Host.Run("press Joystick1Button0", "frames 1"));
+
+        // The last two die together: the match still ends, and the second death completes.
+        Host.Match();
+        GameObject green = Green.gameObject, red = Red.gameObject;
+        for (int i = 0; i < 3; i++)
+        {
+            red.GetComponent<Death>().Die(green);
+            green.GetComponent<Death>().Die(red);
+            if (i < 2) { Host.Run("frames 300"); }
+        }
+        Assert.DoesNotContain("error", Host.Run("frames 1"));
+        Assert.Null(GameObject.Find("Green"));
+        Assert.Null(GameObject.Find("Red"));
     }
 
     [Fact]
