@@ -141,7 +141,7 @@ public class PlayerController : MonoBehaviour {
                 GameObject newWeapon;
                 // The offset places the spear just outside the player's left side; rotation 180
                 // points it left.
-                newWeapon = Instantiate(weapon, transform.position + new Vector3(-.9375f, -.125f, 0), Quaternion.Euler(new Vector3(0, 0, 180))) as GameObject;
+                newWeapon = Instantiate(weapon, transform.position + new Vector3(-.9375f, -.125f, 0), Quaternion.Euler(new Vector3(0, 0, 180)));
                 newWeapon.GetComponent<Rigidbody2D>().velocity = new Vector2(-throwSpeed, 0);
                 newWeapon.GetComponent<WeaponBehavior>().SetMaster(this.gameObject);
             }
@@ -152,7 +152,7 @@ public class PlayerController : MonoBehaviour {
             else
             {
                 GameObject newWeapon;
-                newWeapon = Instantiate(weapon, transform.position + new Vector3(.9375f, -.125f, 0), transform.rotation) as GameObject;
+                newWeapon = Instantiate(weapon, transform.position + new Vector3(.9375f, -.125f, 0), transform.rotation);
                 newWeapon.GetComponent<Rigidbody2D>().velocity = new Vector2(throwSpeed, 0);
                 newWeapon.GetComponent<WeaponBehavior>().SetMaster(this.gameObject);
             }
@@ -167,7 +167,7 @@ public class PlayerController : MonoBehaviour {
         else
         {
             GameObject newWeapon;
-            newWeapon = Instantiate(weapon, transform.position + new Vector3(0, 1, 0), Quaternion.Euler(new Vector3(0, 0, 90))) as GameObject;
+            newWeapon = Instantiate(weapon, transform.position + new Vector3(0, 1, 0), Quaternion.Euler(new Vector3(0, 0, 90)));
             newWeapon.GetComponent<Rigidbody2D>().velocity = new Vector2(0, throwSpeed);
             newWeapon.GetComponent<WeaponBehavior>().SetMaster(this.gameObject);
         }
@@ -181,7 +181,7 @@ public class PlayerController : MonoBehaviour {
         else
         {
             GameObject newWeapon;
-            newWeapon = Instantiate(weapon, transform.position + new Vector3(0, -1.1f, 0), Quaternion.Euler(new Vector3(0, 0, 270))) as GameObject;
+            newWeapon = Instantiate(weapon, transform.position + new Vector3(0, -1.1f, 0), Quaternion.Euler(new Vector3(0, 0, 270)));
             newWeapon.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -throwSpeed);
             newWeapon.GetComponent<WeaponBehavior>().SetMaster(this.gameObject);
         }
