@@ -19,7 +19,7 @@ public class FollowCamera : MonoBehaviour {
     {
         float playerAverageX = 0;
         float playerAverageY = 0;
-        float minSizeCount = minSize;
+        float targetSize = minSize;
         // players must hold at least one transform, as the sums are divided by its length.
         for (int i = 0; i < players.Length; i++)
         {
@@ -30,10 +30,10 @@ public class FollowCamera : MonoBehaviour {
                 Vector2 delta = new Vector2(players[i].position.x - players[j].position.x, players[i].position.y - players[j].position.y);
                 // e.g. two players 12 apart give size 6; with minSize 5 it stays 6, with maxSize
                 // 5.5 it is capped to 5.5.
-                if ((delta.magnitude / 2) > minSizeCount)
+                if ((delta.magnitude / 2) > targetSize)
                 {
-                    minSizeCount = delta.magnitude / 2;
-                    if (minSizeCount > maxSize) { minSizeCount = maxSize; }
+                    targetSize = delta.magnitude / 2;
+                    if (targetSize > maxSize) { targetSize = maxSize; }
                 }
             }
         }
@@ -46,14 +46,14 @@ public class FollowCamera : MonoBehaviour {
 
         // A z of -10 keeps the camera in front of the 2D scene.
         this.transform.position = new Vector3(playerAverageX, playerAverageY, -10);
-        GetComponent<Camera>().orthographicSize = minSizeCount;
+        GetComponent<Camera>().orthographicSize = targetSize;
     }
 
     void FixedUpdate()
     {
         float playerAverageX = 0;
         float playerAverageY = 0;
-        float minSizeCount = minSize;
+        float targetSize = minSize;
         for (int i = 0; i < players.Length; i++)
         {
             playerAverageX += players[i].position.x;
@@ -61,10 +61,10 @@ public class FollowCamera : MonoBehaviour {
             for (int j = i + 1; j < players.Length; j++)
             {
                 Vector2 delta = new Vector2(players[i].position.x - players[j].position.x, players[i].position.y - players[j].position.y);
-                if ((delta.magnitude / 2) > minSizeCount)
+                if ((delta.magnitude / 2) > targetSize)
                 {
-                    minSizeCount = delta.magnitude / 2;
-                    if (minSizeCount > maxSize) { minSizeCount = maxSize; }
+                    targetSize = delta.magnitude / 2;
+                    if (targetSize > maxSize) { targetSize = maxSize; }
                 }
             }
         }
@@ -76,7 +76,7 @@ public class FollowCamera : MonoBehaviour {
         if (playerAverageY < downBound) { playerAverageY = downBound; }
 
         // Closes 1/speed of the size gap per physics step; e.g. speed 10 closes 10% of the gap.
-        GetComponent<Camera>().orthographicSize = Mathf.Lerp(GetComponent<Camera>().orthographicSize, minSizeCount, 1 / speed);
+        GetComponent<Camera>().orthographicSize = Mathf.Lerp(GetComponent<Camera>().orthographicSize, targetSize, 1 / speed);
 
         Vector3 newPos = new Vector3(playerAverageX, playerAverageY, -10);
         // Fraction is distance over speed times size; e.g. distance 3, speed 10, size 6 gives
