@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     [System.Flags]
     public enum RigidbodyConstraints2D {
-        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7
+        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4
     }
 
     /// <summary>
@@ -20,15 +20,14 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// An axis-aligned box around the object's position plus offset, solid unless a trigger.
+    /// An axis-aligned box around the object's position, solid unless a trigger.
     /// </summary>
     public class Collider2D : Behaviour {
 
-        public Vector2 offset;
         public Vector2 size = new Vector2(1, 1);
         public bool isTrigger;
 
-        public Bounds bounds { get { return new Bounds((Vector2)transform.position + offset, size); } }
+        public Bounds bounds { get { return new Bounds(transform.position, size); } }
 
         internal bool Live { get { return enabled && gameObject.active && !Gone; } }
     }
