@@ -208,8 +208,8 @@ public static class Scenes {
         controls.playerColor = color;
         controls.horizontalAxis = "Horizontal" + (i + 1);
         controls.verticalAxis = "Vertical" + (i + 1);
-        controls.jumpButton = (KeyCode)System.Enum.Parse(typeof(KeyCode), "Joystick" + (i + 1) + "Button0");
-        controls.shootButton = (KeyCode)System.Enum.Parse(typeof(KeyCode), "Joystick" + (i + 1) + "Button2");
+        controls.jumpButton = System.Enum.Parse<KeyCode>("Joystick" + (i + 1) + "Button0");
+        controls.shootButton = System.Enum.Parse<KeyCode>("Joystick" + (i + 1) + "Button2");
 
         PlayerController controller = player.AddComponent<PlayerController>();
         controller.maxHorizontalSpeed = 8;
